@@ -367,7 +367,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
 		#endregion
 
 		/// <summary>
-		/// A new device node goes straight into the visible tree, then is selected and expanded.
+		/// A new device node goes into deviceNodes and the visible tree, then is selected and expanded.
 		/// </summary>
 		private void buttonAddDevice_Click(object sender, EventArgs e)
 		{
@@ -375,6 +375,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
 			if (device != null)
 			{
 				var dn = CreateDeviceNode(device);
+				deviceNodes.Add(dn);
 				treeViewDevices.Nodes.Add(dn);
 				treeViewDevices.SelectedNode = dn;
 				dn.Expand();
@@ -480,12 +481,13 @@ namespace Ralsavel.DVRClient.EventConfigurator
 		}
 
 		/// <summary>
-		/// The removal is stored before the node leaves the tree.
+		/// The removal is stored before the node leaves the tree and deviceNodes.
 		/// </summary>
 		private void buttonRemoveDevice_Click(object sender, EventArgs e)
 		{
 			var deviceNode = treeViewDevices.SelectedNode;
 			RemoveDevice((IEMDevice) deviceNode.Tag);
+			deviceNodes.Remove(deviceNode);
 			treeViewDevices.Nodes.Remove(deviceNode);
 		}
 

@@ -78,7 +78,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
         /// </summary>
         public static void ImportEvents(string eventSourceCofigFilePath, out string[] failedToImportEventSourceNames)
         {
-            IniFile eventSourcesConfig = new IniFile(eventSourceCofigFilePath, autoCreate: true);
+            IniFile eventSourcesConfig = new IniFile(eventSourceCofigFilePath, checkExistance: false);
             List<string> failedList = new List<string>();
 
             foreach (string sectionName in eventSourcesConfig.GetSections())
@@ -172,7 +172,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
                     return false;
             }
 
-            return false;
+            return true;
         }
 
         static bool ImportEvent_ServerDevice(IEMDevice device, string strEventType, string strEventParams)
@@ -201,6 +201,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
             if (strEventParams != "")
                 config.Delay = int.Parse(strEventParams);
 
+            EventManager.UpdateDevice(deviceConfig);
             return true;
         }
 
@@ -210,7 +211,15 @@ namespace Ralsavel.DVRClient.EventConfigurator
             var eventConfig = deviceConfig.NewEvent((int)EventType.DIGITAL_INPUT);
             var config = (IEMDigitalInputEventConfig)eventConfig;
 
-            return false;
+            // Params are "input, mode": values from the device's input and mode lists.
+            var parameters = strEventParams.Split(new char[] { ',' }, 2);
+            if (parameters.Length < 2)
+                return false;
+            config.Input = parameters[0].Trim();
+            config.Mode = parameters[1].Trim();
+            EventManager.UpdateDevice(deviceConfig);
+
+            return true;
         }
 
         static bool ImportEvent_VideoLost(IEMDevice device, string strEventParams)
@@ -226,6 +235,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
 
             config.Delay = int.Parse(strEventParams);
 
+            EventManager.UpdateDevice(deviceConfig);
             return true;
         }
 
@@ -243,6 +253,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
             var deviceConfig = EventManager.GetDeviceConfig(device);
             var eventConfig = deviceConfig.NewEvent((int)EventType.DEVMAN);
 
+            EventManager.UpdateDevice(deviceConfig);
             return true;
         }
 
@@ -283,7 +294,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
         /// </summary>
         public static void ImportActions(string eventConfigFilePath, out string[] failedToImportEventNames)
         {
-            IniFile eventsConfig = new IniFile(eventConfigFilePath, autoCreate: true);
+            IniFile eventsConfig = new IniFile(eventConfigFilePath, checkExistance: false);
             // The map is fetched once, all actions are added to it, and it is committed once after
             // every section.
             IEMEventMap eventMap = EventManager.GetEventMap();
@@ -410,7 +421,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
             if (actionConfig != null)
                 action = DeviceTools.GetAction(device, actionConfig.Identifier);
 
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -445,9 +456,9 @@ namespace Ralsavel.DVRClient.EventConfigurator
 
             var deviceConfig = EventManager.GetDeviceConfig(device);
             // Fields are "options, path[, args]", and a plain split takes at most the first three.
-            // "minimize, app.exe, -x" gives flags 6, path " app.exe" and args " -x". Fields are
-            // not trimmed.
-            var parameters = strConfigParams.Split(new char[] { ',' });
+            // "minimize, app.exe, -x" gives flags 6, path "app.exe" and args "-x": fields are
+            // trimmed.
+            var parameters = strConfigParams.Split(new char[] { ',' }).Select(p => p.Trim()).ToArray();
 
             var actionConfig = deviceConfig.NewAction((int)ActionType.ACTION_APPLAUNCH);
             var runProgConfig = (IEMRunProgramActionConfig)actionConfig;
@@ -470,8 +481,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
         }
 
         /// <summary>
-        /// Compared case-insensitively but untrimmed, so "hide " with a trailing space falls back
-        /// to 2, the same as "normal" or any unknown word.
+        /// Compared case-insensitively; "normal" and any unknown word give 2.
         /// </summary>
         static int ParseRunProgramOptions(string strRunFlags)
         {

@@ -37,12 +37,12 @@ namespace Ralsavel.DVRClient.EventConfigurator
 
         public List<string> GetSections()
         {
-            // Room for 32768 bytes of section names, which come back null-separated. Trailing
-            // nulls are trimmed before the split, so a file with no sections gives one empty name.
+            // Room for 32768 bytes of section names, which come back null-separated. Empty
+            // entries are dropped, so a file with no sections gives no names.
             var retVal = new byte[0x8000];
             int bytesReturned = GetPrivateProfileSectionNames(retVal, retVal.Length, FilePath);
             string names = Encoding.Default.GetString(retVal, 0, bytesReturned);
-            var sectionNames = new List<string>(names.TrimEnd('\0').Split('\0'));
+            var sectionNames = new List<string>(names.Split(new[] { '\0' }, StringSplitOptions.RemoveEmptyEntries));
             return sectionNames;
         }
 

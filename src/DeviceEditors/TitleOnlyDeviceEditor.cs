@@ -20,7 +20,7 @@ namespace Ralsavel.DVRClient.EventConfigurator.DeviceEditors
         public void LoadFields(IEMDeviceConfig config)
         {
             textBoxTitle.Text = config.Title;
-            textBoxTitle.Enabled = !config.GetEditFlag(EDIT_FLAG.EDIT_TITLE);
+            textBoxTitle.Enabled = !config.GetEditFlag(EDIT_FLAG.EF_TITLE);
             // Reset after assigning Text, because that assignment raises TextChanged, which would
             // otherwise leave FieldsChanged true.
             FieldsChanged = false;

@@ -55,7 +55,7 @@ namespace Ralsavel.DVRClient.EventConfigurator.EventEditors
             if(!string.IsNullOrEmpty(config.Title))
             {
                 textBoxTitle.Text = config.Title;
-                textBoxTitle.Enabled = !config.GetEditFlag(EDIT_FLAG.EDIT_TITLE);
+                textBoxTitle.Enabled = !config.GetEditFlag(EDIT_FLAG.EF_TITLE);
             }
 
 
