@@ -18,8 +18,8 @@ namespace Ralsavel.DVRClient.EventConfigurator.Forms
 {
 	internal abstract class ConfigEditorForm<T> : Form where T : class
 	{
-		private readonly Label labelType = new Label { Text = "Type", Location = new Point(12, 15), Size = new Size(60, 13), Visible = false };
-		private readonly ComboBox comboBoxType = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "Title", Location = new Point(75, 12), Size = new Size(250, 21), Visible = false };
+		private readonly Label labelType = new Label { Text = "Type", Location = new Point(12, 15), Size = new Size(60, 17) };
+		private readonly ComboBox comboBoxType = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "Title", Location = new Point(75, 12), Size = new Size(250, 21) };
 		private readonly Button buttonOK = new Button { Text = "OK", Size = new Size(75, 23) };
 		private readonly Button buttonCancel = new Button { Text = "Cancel", Size = new Size(75, 23), DialogResult = DialogResult.Cancel };
 		private IConfigEditor<T> editor;
@@ -34,7 +34,7 @@ namespace Ralsavel.DVRClient.EventConfigurator.Forms
 			AcceptButton = buttonOK;
 			CancelButton = buttonCancel;
 			buttonOK.Click += buttonOK_Click;
-			Controls.AddRange(new Control[] { labelType, comboBoxType, buttonOK, buttonCancel });
+			Controls.AddRange(new Control[] { buttonOK, buttonCancel });
 		}
 
 		/// <summary>
@@ -60,7 +60,7 @@ namespace Ralsavel.DVRClient.EventConfigurator.Forms
 
 		protected void ChooseType(IEMTypes types)
 		{
-			labelType.Visible = comboBoxType.Visible = true;
+			Controls.AddRange(new Control[] { labelType, comboBoxType });
 			comboBoxType.Items.AddRange(types.Cast<object>().ToArray());
 			comboBoxType.SelectedIndexChanged += (sender, e) =>
 			{
@@ -75,7 +75,7 @@ namespace Ralsavel.DVRClient.EventConfigurator.Forms
 		protected void ShowConfig(T config)
 		{
 			Config = config;
-			var top = comboBoxType.Visible ? comboBoxType.Bottom + 9 : 12;
+			var top = comboBoxType.Parent == this ? comboBoxType.Bottom + 9 : 12;
 			((Control) editor)?.Dispose();
 			editor = CreateEditor(config);
 			var control = (Control) editor;
