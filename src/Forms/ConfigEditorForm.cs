@@ -7,6 +7,7 @@
  */
 #region
 
+using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -86,13 +87,13 @@ namespace Ralsavel.DVRClient.EventConfigurator.Forms
 				editor.LoadFields(config);
 				top = control.Bottom + 9;
 			}
-			var width = System.Math.Max(control?.Right ?? 0, comboBoxType.Right) + 12;
+			var width = Math.Max(control?.Right ?? 0, comboBoxType.Right) + 12;
 			buttonCancel.Location = new Point(width - buttonCancel.Width - 12, top);
 			buttonOK.Location = new Point(buttonCancel.Left - buttonOK.Width - 6, top);
 			ClientSize = new Size(width, buttonOK.Bottom + 12);
 		}
 
-		private void buttonOK_Click(object sender, System.EventArgs e)
+		private void buttonOK_Click(object sender, EventArgs e)
 		{
 			if (editor != null)
 			{
