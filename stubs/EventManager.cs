@@ -39,9 +39,13 @@ namespace DVRServerEventsShared
             return elements.FirstOrDefault(e => (string) e.Attribute("id") == id);
         }
 
-        internal static string NewId()
+        /// <summary>
+        /// A new device, event or action, untitled and removable, with its identifier given at once.
+        /// </summary>
+        internal static XElement NewElement(string name, int type)
         {
-            return Guid.NewGuid().ToString("N");
+            return new XElement(name, new XAttribute("id", Guid.NewGuid().ToString("N")), new XAttribute("type", type),
+                new XAttribute("title", ""), new XAttribute("flags", "EF_REMOVE"));
         }
 
         public static IEnumerable<IEMDevice> GetDevices()
@@ -59,13 +63,12 @@ namespace DVRServerEventsShared
 
         public static IEMDeviceConfig NewDeviceConfig(int type)
         {
-            return DeviceConfig.Create(new XElement("device", new XAttribute("id", NewId()), new XAttribute("type", type),
-                new XAttribute("title", ""), new XAttribute("flags", "EF_REMOVE")));
+            return DeviceConfig.Create(NewElement("device", type));
         }
 
         public static IEMDeviceConfig GetDeviceConfig(IEMDevice device)
         {
-            return DeviceConfig.Create(new XElement(FindById(Load().Elements("device"), device.Identifier)));
+            return DeviceConfig.Create(FindById(Load().Elements("device"), device.Identifier));
         }
 
         public static void RemoveDevice(IEMDeviceConfig config)
@@ -105,7 +108,7 @@ namespace DVRServerEventsShared
 
         public static IEMEventMap GetEventMap()
         {
-            return new EventMap(new XElement(Load().Element("eventMap")));
+            return new EventMap(Load().Element("eventMap"));
         }
 
         public static void UpdateEventMap(IEMEventMap eventMap)
@@ -267,8 +270,7 @@ namespace DVRServerEventsShared
 
         private XElement NewItem(string name, int type)
         {
-            var element = new XElement(name, new XAttribute("id", EventManager.NewId()), new XAttribute("type", type),
-                new XAttribute("title", ""), new XAttribute("flags", "EF_REMOVE"));
+            var element = EventManager.NewElement(name, type);
             Element.Add(element);
             return element;
         }
