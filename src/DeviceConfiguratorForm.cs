@@ -209,10 +209,14 @@ namespace Ralsavel.DVRClient.EventConfigurator
 			treeViewDevices.Nodes.AddRange(filteredNodes.ToArray());
 			treeViewDevices.ExpandAll();
 			// Setting SelectedNode raises AfterSelect, which sets the button states; when nothing
-			// matches, no node is selected here.
+			// matches, no node is selected and AfterSelect's no-selection branch is run here.
 			if (treeViewDevices.Nodes.Count > 0)
 			{
 				treeViewDevices.SelectedNode = treeViewDevices.Nodes[0];
+			}
+			else
+			{
+				treeViewDevices_AfterSelect(treeViewDevices, null);
 			}
 		}
 
@@ -222,6 +226,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
 			if (treeViewDevices.SelectedNode is null)
 			{
 				buttonAddEvent.Enabled = false;
+				buttonAddAction.Enabled = false;
 				buttonEdit.Enabled = false;
 				buttonRemove.Enabled = false;
 				return;
@@ -481,7 +486,8 @@ namespace Ralsavel.DVRClient.EventConfigurator
 		}
 
 		/// <summary>
-		/// The removal is stored before the node leaves the tree and deviceNodes.
+		/// The removal is stored before the node leaves the tree and deviceNodes; when no node is
+		/// left selected, the buttons are set for no selection.
 		/// </summary>
 		private void buttonRemoveDevice_Click(object sender, EventArgs e)
 		{
@@ -489,6 +495,10 @@ namespace Ralsavel.DVRClient.EventConfigurator
 			RemoveDevice((IEMDevice) deviceNode.Tag);
 			deviceNodes.Remove(deviceNode);
 			treeViewDevices.Nodes.Remove(deviceNode);
+			if (treeViewDevices.SelectedNode is null)
+			{
+				treeViewDevices_AfterSelect(treeViewDevices, null);
+			}
 		}
 
 		private void buttonRemoveEvent_Click(object sender, EventArgs e)

@@ -33,6 +33,8 @@ namespace Ralsavel.DVRClient.EventConfigurator.Tests
 
         private bool Enabled(string button) => Field<Button>(form, button).Enabled;
 
+        private bool[] TargetButtons() => new[] { Enabled("buttonAddEvent"), Enabled("buttonAddAction"), Enabled("buttonEdit"), Enabled("buttonRemove") };
+
         /// <summary>
         /// Answers the next editor dialog: picks the type when one is named, then runs edit on its
         /// editor control and clicks OK.
@@ -65,8 +67,11 @@ namespace Ralsavel.DVRClient.EventConfigurator.Tests
         {
             Filter("CAMERA");
             Assert.Equal(new[] { "Camera 1", "Camera 2" }, Titles(tree.Nodes));
+            Filter("zzz");
+            Assert.Equal(new[] { false, false, false, false }, TargetButtons());
             Filter("");
             Assert.Equal(6, tree.Nodes.Count);
+            Assert.Equal(new[] { false, true, true, false }, TargetButtons());
         }
 
         [Fact]
@@ -94,8 +99,10 @@ namespace Ralsavel.DVRClient.EventConfigurator.Tests
         [Fact]
         public void RemovesADeviceThatStaysGoneThroughTheFilter()
         {
+            Filter("run");
             Select("Run program");
             Click(form, "buttonRemove");
+            Assert.Equal(new[] { false, false, false, false }, TargetButtons());
             Filter("r");
             Assert.DoesNotContain("Run program", Titles(tree.Nodes));
             Assert.Null(Stored("runprogram"));
