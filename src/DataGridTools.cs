@@ -186,13 +186,19 @@ namespace Ralsavel.DVRClient.EventConfigurator
             var backColorBrush = new SolidBrush(!containsSelectedCells ? grid.DefaultCellStyle.BackColor : grid.DefaultCellStyle.SelectionBackColor);
 
             graphics.FillRectangle(backColorBrush, r);
-            graphics.DrawRectangle(new Pen(grid.GridColor), r);
+            var gridPen = new Pen(grid.GridColor);
+            graphics.DrawRectangle(gridPen, r);
 
             // The start row's value must be a string or null, or the cast throws.
             var val = (string) grid.Rows[startRowIndex].Cells[сolumnIndex].Value;
             var foreColorBrush = new SolidBrush(!containsSelectedCells ? grid.DefaultCellStyle.ForeColor : grid.DefaultCellStyle.SelectionForeColor);
 
             graphics.DrawString(val, grid.DefaultCellStyle.Font, foreColorBrush, r);
+
+            foreColorBrush.Dispose();
+            gridPen.Dispose();
+            backColorBrush.Dispose();
+            graphics.Dispose();
         }
 
         #endregion

@@ -196,10 +196,14 @@ namespace Ralsavel.DVRClient.EventConfigurator
             var evnt = device.FindEvent((int)EventType.VIDEO_MOTION);
             var config = (IEMVideoMotionEventConfig)deviceConfig.GetEventConfig(evnt);
             
-            // Empty params leave the existing Delay unchanged. Non-numeric text makes int.Parse
-            // throw FormatException.
+            // Empty params leave the existing Delay unchanged. Non-numeric text fails the event.
             if (strEventParams != "")
-                config.Delay = int.Parse(strEventParams);
+            {
+                int delay;
+                if (!int.TryParse(strEventParams, out delay))
+                    return false;
+                config.Delay = delay;
+            }
 
             EventManager.UpdateDevice(deviceConfig);
             return true;
@@ -229,11 +233,12 @@ namespace Ralsavel.DVRClient.EventConfigurator
             var config = (IEMVideoLostEventConfig)deviceConfig.GetEventConfig(evnt);
 			
             // Unlike motion, video-lost requires a delay value, so empty params count as a
-            // failure.
-            if (strEventParams == "")
+            // failure, as does non-numeric text.
+            int delay;
+            if (strEventParams == "" || !int.TryParse(strEventParams, out delay))
                 return false;
 
-            config.Delay = int.Parse(strEventParams);
+            config.Delay = delay;
 
             EventManager.UpdateDevice(deviceConfig);
             return true;
@@ -265,10 +270,12 @@ namespace Ralsavel.DVRClient.EventConfigurator
                 return false;
 
             // An empty value keeps the current delay. Otherwise the value must be an integer, or
-            // int.Parse throws.
+            // the source fails.
             if (strConfigParams != "")
             {
-                int delay = int.Parse(strConfigParams);
+                int delay;
+                if (!int.TryParse(strConfigParams, out delay))
+                    return false;
                 testConfig.Delay = delay;
             }
 
@@ -308,11 +315,12 @@ namespace Ralsavel.DVRClient.EventConfigurator
                 foreach (var pair in eventsConfig.GetKeysAndValues(sectionName))
                 {
                     string eventName = pair.Key;
-                    var evnt = FindEvent(cameraDevice, eventName);
+                    var evnt = cameraDevice?.FindEvent(eventName);
                     string strActionConfig = pair.Value;
                     IEMAction action;
 
-                    if (!ImportAction(strActionConfig, out action))
+                    // An unknown source device or event counts as a failed line.
+                    if (evnt == null || !ImportAction(strActionConfig, out action))
                     {
                         var failedEventName = eventSourceName + " : " + eventName;
                         failedList.Add(failedEventName);
@@ -331,10 +339,11 @@ namespace Ralsavel.DVRClient.EventConfigurator
         static bool ImportAction(string strActionConfig, out IEMAction action)
         {
             action = null;
-            // Splits only at the first comma: the action type, then the rest of the line.
+            // Splits only at the first comma: the action type, then the rest of the line ("" when
+            // there is no comma).
             var parameters = strActionConfig.Split(new char[] { ',' }, 2);
             string strActionType = parameters[0].Trim();
-            string strConfigParams = parameters[1].Trim();
+            string strConfigParams = (parameters.Length > 1) ? parameters[1].Trim() : "";
 
             switch (strActionType.ToUpper())
             {
@@ -374,7 +383,8 @@ namespace Ralsavel.DVRClient.EventConfigurator
             switch (parameters[0].Trim().ToUpper())
             {
                 // PTZ creates a new action for each line. SHOW_VIDEO and EMERGENCY_REC reuse the
-                // device's existing action and overwrite its configuration.
+                // device's existing action and overwrite its configuration; a device without one
+                // fails the line.
                 case "PTZ_PRESET":
                     actionConfig = deviceConfig.NewAction((int)ActionType.ACTION_PTZ);
                     var ptzPresetConfig = (IEMPtzPresetActionConfig)actionConfig;
@@ -392,6 +402,8 @@ namespace Ralsavel.DVRClient.EventConfigurator
 
                 case "SHOW_VIDEO":
                     action = FindAction(device, (int)ActionType.ACTION_POPUP);
+                    if (action == null)
+                        return false;
                     actionConfig = deviceConfig.GetActionConfig(action);
                     var popupVideoConfig = (IEMPopupVideoActionConfig)actionConfig;
 
@@ -401,6 +413,8 @@ namespace Ralsavel.DVRClient.EventConfigurator
 
                 case "EMERGENCY_REC":
                     action = FindAction(device, (int)ActionType.ACTION_RECORD);
+                    if (action == null)
+                        return false;
                     actionConfig = deviceConfig.GetActionConfig(action);
                     var recordingConfig = (IEMRecordingActionConfig)actionConfig;
 
@@ -455,10 +469,13 @@ namespace Ralsavel.DVRClient.EventConfigurator
                 return false;
 
             var deviceConfig = EventManager.GetDeviceConfig(device);
-            // Fields are "options, path[, args]", and a plain split takes at most the first three.
+            // Fields are "options, path[, args]", and a plain split takes at most the first three;
+            // fewer than two fail the line.
             // "minimize, app.exe, -x" gives flags 6, path "app.exe" and args "-x": fields are
             // trimmed.
             var parameters = strConfigParams.Split(new char[] { ',' }).Select(p => p.Trim()).ToArray();
+            if (parameters.Length < 2)
+                return false;
 
             var actionConfig = deviceConfig.NewAction((int)ActionType.ACTION_APPLAUNCH);
             var runProgConfig = (IEMRunProgramActionConfig)actionConfig;

@@ -71,6 +71,9 @@ namespace Ralsavel.DVRClient.EventConfigurator.Tests
             Assert.Equal(new[] { "Camera 9", "Camera 1", "Camera 2" }, failed);
             Assert.Null(NewEvent("camera2", 5));
             Assert.Equal("250", (string) Stored("test").Attribute("delay"));
+            failed = Run(Import.ImportEvents, "[Camera 1]", "config = SERVER_DEVICE", "m = MOTION_DETECTED, 3s",
+                "[Camera 2]", "config = SERVER_DEVICE", "l = VIDEO_LOST, 7s", "[Test sequence]", "config = TEST_SEQUENCE, 1s");
+            Assert.Equal(new[] { "Camera 1", "Camera 2", "Test sequence" }, failed);
         }
 
         [Fact]
@@ -97,11 +100,14 @@ namespace Ralsavel.DVRClient.EventConfigurator.Tests
         }
 
         [Fact]
-        public void ReportsCameraLinesItCannotApplyAndImportsTheRest()
+        public void ReportsActionLinesItCannotApplyAndImportsTheRest()
         {
-            var failed = Run(Import.ImportActions, "[Camera 2]", "Motion detected = PTZ_PRESET, Camera 9, 1", "Video lost = SHOW_VIDEO, Camera 1",
-                "Fence = EMERGENCY_REC, Camera 2, 45");
-            Assert.Equal(new[] { "Camera 2 : Motion detected", "Camera 2 : Video lost" }, failed);
+            var failed = Run(Import.ImportActions, "[Camera 9]", "Motion detected = EVENT_LOG, x",
+                "[Camera 1]", "Motion detected = SHOW_VIDEO, Application log, Camera 2", "Video lost = EMERGENCY_REC",
+                "[Camera 2]", "Motion detected = PTZ_PRESET, Camera 9, 1", "Video lost = SHOW_VIDEO, Camera 1",
+                "No such event = EVENT_LOG, x", "Door contact = EXECUTE_PROGRAM, app.exe", "Fence = EMERGENCY_REC, Camera 2, 45");
+            Assert.Equal(new[] { "Camera 9 : Motion detected", "Camera 1 : Motion detected", "Camera 1 : Video lost",
+                "Camera 2 : Motion detected", "Camera 2 : Video lost", "Camera 2 : No such event", "Camera 2 : Door contact" }, failed);
             Assert.Equal("45", (string) Mapped("camera2.fence").Attribute("delay"));
         }
 
