@@ -154,13 +154,13 @@ namespace Ralsavel.DVRClient.EventConfigurator
             }
         }
 
-        private static bool ContainsSelectedCells(this DataGridView grid, int сolumnIndex, int startRowIndex, int endRowIndex)
+        private static bool ContainsSelectedCells(this DataGridView grid, int columnIndex, int startRowIndex, int endRowIndex)
         {
             if (grid.SelectedCells.Count == 0) return false;
 
             for (int rowIndex = startRowIndex; rowIndex <= endRowIndex; rowIndex++)
             {
-                if (grid.Rows[rowIndex].Cells[сolumnIndex].Selected) return true;
+                if (grid.Rows[rowIndex].Cells[columnIndex].Selected) return true;
             }
 
             return false;
@@ -169,16 +169,16 @@ namespace Ralsavel.DVRClient.EventConfigurator
         /// <summary>
         /// The run is drawn with the selection colours if any of its cells is selected.
         /// </summary>
-        private static void MergeColumnCells(DataGridView grid, int сolumnIndex, int startRowIndex, int endRowIndex)
+        private static void MergeColumnCells(DataGridView grid, int columnIndex, int startRowIndex, int endRowIndex)
         {
-            bool containsSelectedCells = grid.ContainsSelectedCells(сolumnIndex, startRowIndex, endRowIndex);
+            bool containsSelectedCells = grid.ContainsSelectedCells(columnIndex, startRowIndex, endRowIndex);
 
             Graphics graphics = grid.CreateGraphics();
-            Rectangle mergeRectangle = grid.GetCellDisplayRectangle(сolumnIndex, startRowIndex, true);
+            Rectangle mergeRectangle = grid.GetCellDisplayRectangle(columnIndex, startRowIndex, true);
 
             for (int rowIndex = startRowIndex + 1; rowIndex <= endRowIndex; rowIndex++)
             {
-                mergeRectangle.Height += grid.GetCellDisplayRectangle(сolumnIndex, rowIndex, true).Height;
+                mergeRectangle.Height += grid.GetCellDisplayRectangle(columnIndex, rowIndex, true).Height;
             }
 
             // Moved one pixel left and up so the border lies over the grid lines around the run.
@@ -190,7 +190,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
             graphics.DrawRectangle(gridPen, r);
 
             // The start row's value must be a string or null, or the cast throws.
-            var val = (string) grid.Rows[startRowIndex].Cells[сolumnIndex].Value;
+            var val = (string) grid.Rows[startRowIndex].Cells[columnIndex].Value;
             var foreColorBrush = new SolidBrush(!containsSelectedCells ? grid.DefaultCellStyle.ForeColor : grid.DefaultCellStyle.SelectionForeColor);
 
             graphics.DrawString(val, grid.DefaultCellStyle.Font, foreColorBrush, r);
