@@ -85,7 +85,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
 			this.treeViewDevices.ImageList = this.imageListIcons;
 			this.treeViewDevices.Name = "treeViewDevices";
 			this.treeViewDevices.ShowNodeToolTips = true;
-			this.treeViewDevices.DoubleClick += new System.EventHandler(this.treeViewEvents_DoubleClick);
+			this.treeViewDevices.DoubleClick += new System.EventHandler(this.treeViewDevices_DoubleClick);
 			this.treeViewDevices.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.treeViewDevices_AfterSelect);
 			// 
 			// imageListIcons
@@ -129,7 +129,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
 			this.Controls.Add(this.buttonAddEvent);
 			this.Controls.Add(this.buttonAddDevice);
 			this.Name = "DeviceConfiguratorForm";
-			this.Load += new System.EventHandler(this.EventListForm_Load);
+			this.Load += new System.EventHandler(this.DeviceConfiguratorForm_Load);
 			this.ResumeLayout(false);
 
 		}

@@ -38,7 +38,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
 			treeViewDevices.ShowNodeToolTips = false;
 		}
 
-		private void EventListForm_Load(object sender, EventArgs e)
+		private void DeviceConfiguratorForm_Load(object sender, EventArgs e)
 		{
 			// Enabled only when EventManager reports at least one device type that can be created.
 			buttonAddDevice.Enabled = EventManager.GetTypes(TYPE_LIST.TL_EMDEVICE).Count > 0;
@@ -75,7 +75,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
 		/// <summary>
 		/// Every action gets index 8, the action icon's position in imageListIcons.
 		/// </summary>
-		private static int GetImageIndex(IEMAction e)
+		private static int GetImageIndex(IEMAction a)
 		{
 			return 8;
 		}
@@ -480,7 +480,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
 		/// <summary>
 		/// A double-click edits just as the Edit button does.
 		/// </summary>
-		private void treeViewEvents_DoubleClick(object sender, EventArgs e)
+		private void treeViewDevices_DoubleClick(object sender, EventArgs e)
 		{
 			buttonEdit_Click(sender, e);
 		}

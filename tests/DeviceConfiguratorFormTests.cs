@@ -113,7 +113,7 @@ namespace Ralsavel.DVRClient.EventConfigurator.Tests
         {
             Select("Test sequence");
             Answer<DeviceEditorForm>(null, editor => Field<TextBox>(editor, "textBoxTitle").Text = "Night test");
-            typeof(DeviceConfiguratorForm).GetMethod("treeViewEvents_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+            typeof(DeviceConfiguratorForm).GetMethod("treeViewDevices_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(form, new object[] { tree, System.EventArgs.Empty });
             Assert.Equal("Night test", tree.SelectedNode.Text);
             Assert.Equal("Night test", (string) Stored("test").Attribute("title"));
