@@ -29,7 +29,7 @@ namespace Ralsavel.DVRClient.EventConfigurator.ActionEditors
 
             deviceConfig = (IEMServerDeviceConfig)config;
 
-            itemListComboBoxPresets.SelectedItemChanged += itemListComboBoxRules_SelectedItemChanged;
+            itemListComboBoxPresets.SelectedItemChanged += itemListComboBoxPresets_SelectedItemChanged;
             itemListComboBoxPresets.SetItems(deviceConfig.GetPTZPresetList());
         }
 
@@ -75,7 +75,7 @@ namespace Ralsavel.DVRClient.EventConfigurator.ActionEditors
             PerformLayout();
         }
 
-        private void itemListComboBoxRules_SelectedItemChanged(IEMItem item)
+        private void itemListComboBoxPresets_SelectedItemChanged(IEMItem item)
         {
             dataField_ValueChanged(null, EventArgs.Empty);
             // With no preset chosen, the editor reports an error.
@@ -91,16 +91,16 @@ namespace Ralsavel.DVRClient.EventConfigurator.ActionEditors
             textBoxTitle.Text = config.Title;
             textBoxTitle.Enabled = !config.GetEditFlag(EDIT_FLAG.EF_TITLE);
 
-            var action = (IEMPtzPresetActionConfig)config;
+            var actionConfig = (IEMPtzPresetActionConfig)config;
             // An empty preset gets the first list entry. This returns before FieldsChanged is
             // cleared.
-            if (string.IsNullOrEmpty(action.Preset))
+            if (string.IsNullOrEmpty(actionConfig.Preset))
             {
                 itemListComboBoxPresets.SelectFirstItem();
                 return;
             }
 
-            IEMItem item = deviceConfig.GetPTZPresetList().GetItemByValue(action.Preset);
+            IEMItem item = deviceConfig.GetPTZPresetList().GetItemByValue(actionConfig.Preset);
             itemListComboBoxPresets.SelectItem(item);
             // Cleared last, because making the selections above can set it through the handlers.
             FieldsChanged = false;
@@ -109,11 +109,11 @@ namespace Ralsavel.DVRClient.EventConfigurator.ActionEditors
         public void SaveFields(IEMActionConfig config)
         {
             config.Title = textBoxTitle.Text;
-            var action = (IEMPtzPresetActionConfig)config;
+            var actionConfig = (IEMPtzPresetActionConfig)config;
             // With nothing selected, the preset already stored is kept.
             if (itemListComboBoxPresets.SelectedItem != null)
             {
-                action.Preset = itemListComboBoxPresets.SelectedItem.Value;
+                actionConfig.Preset = itemListComboBoxPresets.SelectedItem.Value;
             }
         }
         #endregion
