@@ -31,10 +31,10 @@ namespace Ralsavel.DVRClient.EventConfigurator.EventEditors
 			textBoxTitle.Enabled = !config.GetEditFlag(EDIT_FLAG.EF_TITLE);
 
 			// Event specific config
-			var evVideoStreamConfig = (IEMVideoLostEventConfig) config;
+			var evVideoLostConfig = (IEMVideoLostEventConfig) config;
 			// Delay is shown in seconds and saved as seconds times 1000, so 5 seconds saves as
 			// 5000.
-			numericUpDownSec.Value = evVideoStreamConfig.Delay/1000;
+			numericUpDownSec.Value = evVideoLostConfig.Delay/1000;
 
 			FieldsChanged = false;
 
@@ -50,8 +50,8 @@ namespace Ralsavel.DVRClient.EventConfigurator.EventEditors
 			config.Title = textBoxTitle.Text;
 
 			// Event specific config
-			var evVideoStreamConfig = (IEMVideoLostEventConfig) config;
-			evVideoStreamConfig.Delay = ((int) numericUpDownSec.Value)*1000;
+			var evVideoLostConfig = (IEMVideoLostEventConfig) config;
+			evVideoLostConfig.Delay = ((int) numericUpDownSec.Value)*1000;
 		}
 
 		private void dataField_ValueChanged(object sender, EventArgs e)
