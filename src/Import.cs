@@ -256,7 +256,7 @@ namespace Ralsavel.DVRClient.EventConfigurator
         static bool ImportEvent_DeviceError(IEMDevice device, string strEventParams)
         {
             var deviceConfig = EventManager.GetDeviceConfig(device);
-            var eventConfig = deviceConfig.NewEvent((int)EventType.DEVMAN);
+            deviceConfig.NewEvent((int)EventType.DEVMAN);
 
             EventManager.UpdateDevice(deviceConfig);
             return true;
@@ -310,12 +310,12 @@ namespace Ralsavel.DVRClient.EventConfigurator
             foreach (string sectionName in eventsConfig.GetSections())
             {
                 string eventSourceName = sectionName;
-                var cameraDevice = FindDevice(eventSourceName);
+                var eventSourceDevice = FindDevice(eventSourceName);
 
                 foreach (var pair in eventsConfig.GetKeysAndValues(sectionName))
                 {
                     string eventName = pair.Key;
-                    var evnt = cameraDevice?.FindEvent(eventName);
+                    var evnt = eventSourceDevice?.FindEvent(eventName);
                     string strActionConfig = pair.Value;
                     IEMAction action;
 
@@ -365,15 +365,15 @@ namespace Ralsavel.DVRClient.EventConfigurator
         /// Expects "TYPE, device, value" with at least three comma-separated fields. Fewer fields
         /// return false. The second field is matched against device titles.
         /// </summary>
-        static bool ImportAction_Camera(string strConfigParams, out IEMAction action)
+        static bool ImportAction_Camera(string strActionConfig, out IEMAction action)
         {
             action = null;
-            var parameters = strConfigParams.Split(new char[] { ',' });
+            var parameters = strActionConfig.Split(new char[] { ',' });
             if (parameters.Length < 3)
                 return false;
 
-            string strCameraIpAddress = parameters[1].Trim();
-            var device = FindDevice(strCameraIpAddress);
+            string strDeviceName = parameters[1].Trim();
+            var device = FindDevice(strDeviceName);
             if (device == null)
                 return false;
 
